@@ -1,0 +1,18 @@
+using System;
+using System.Web.UI;
+
+namespace ConnexionAPIWEB.Account
+{
+    public class ChangePassword : Page
+    {
+        /// <summary>
+        /// Change logic lives in the ChangePassword control.
+        /// </summary>
+        protected System.Web.UI.WebControls.ChangePassword ChangeUserPassword;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+
+}

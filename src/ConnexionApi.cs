@@ -1,0 +1,89 @@
+using System;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.Services;
+using Snap7;
+
+namespace ConnexionAPIWEB
+{
+    public class ConnexionApi
+    {
+        /// <summary>
+        /// Static fields are shared by every request and user of the application.
+        /// </summary>
+        public static S7Client myclient = new S7Client();
+        /// <summary>
+        /// 666 holds until connect runs and replaces it with the real result code.
+        /// </summary>
+        public static int connexionError = 666;
+        public static string erreur;
+        public static byte[] monbuffer = new byte[2];
+
+        public static void connect()
+        {
+
+            myclient.ConnectTo("192.168.56.1", 0, 2);
+            // The result of this second call is the one whose code and text are kept.
+            connexionError = myclient.ConnectTo("192.168.56.1", 0, 2);
+            erreur = myclient.ErrorText(connexionError);
+
+
+        }
+        public static int data;
+        public static string readmemo()
+        {
+            // Reads two memory bytes starting at offset 0, but only the first is returned.
+            myclient.MBRead(0, 2, monbuffer);
+            data = variable.GetByte(monbuffer, 0);
+            string resultatlu = data.ToString();
+            return resultatlu;
+
+        }
+    }
+
+    public class connexionAutomate : System.Web.UI.Page
+    {
+        public static S7Client myclient = new S7Client();
+        public static int connexionError = 666;
+        public static string erreur;
+        public static byte[] monbuffer = new byte[2];
+
+        /// <summary>
+        /// Static WebMethod so browser scripts can call it as a page method.
+        /// </summary>
+        [WebMethod]
+        public static void connect()
+        {
+
+            myclient.ConnectTo("192.168.56.1", 0, 2);
+            connexionError = myclient.ConnectTo("192.168.56.1", 0, 2);
+            erreur = myclient.ErrorText(connexionError);
+
+
+        }
+        public static int data;
+
+        [WebMethod]
+        public static string readmemo()
+        {
+            myclient.MBRead(0, 2, monbuffer);
+            data = variable.GetByte(monbuffer, 0);
+            string resultatlu = data.ToString();
+            return resultatlu;
+
+        }
+        public void Page_Load(object sender, EventArgs e)
+        {
+            // Every page load connects first, then reads, so a read always follows a connection
+            // attempt.
+            connect();
+            readmemo();
+        }
+
+    }
+}
