@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Web;
 using System.Web.Security;
@@ -27,9 +28,9 @@ namespace ConnexionAPIWEB
         public static void connect()
         {
 
-            myclient.ConnectTo("192.168.56.1", 0, 2);
+            myclient.ConnectTo(ConfigurationManager.AppSettings["PlcAddress"], 0, 2);
             // The result of this second call is the one whose code and text are kept.
-            connexionError = myclient.ConnectTo("192.168.56.1", 0, 2);
+            connexionError = myclient.ConnectTo(ConfigurationManager.AppSettings["PlcAddress"], 0, 2);
             erreur = myclient.ErrorText(connexionError);
 
 
@@ -60,8 +61,8 @@ namespace ConnexionAPIWEB
         public static void connect()
         {
 
-            myclient.ConnectTo("192.168.56.1", 0, 2);
-            connexionError = myclient.ConnectTo("192.168.56.1", 0, 2);
+            myclient.ConnectTo(ConfigurationManager.AppSettings["PlcAddress"], 0, 2);
+            connexionError = myclient.ConnectTo(ConfigurationManager.AppSettings["PlcAddress"], 0, 2);
             erreur = myclient.ErrorText(connexionError);
 
 

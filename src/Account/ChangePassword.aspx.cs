@@ -13,6 +13,12 @@ namespace ConnexionAPIWEB.Account
         protected void Page_Load(object sender, EventArgs e)
         {
         }
+
+        // Mono's ChangePassword control ignores SuccessPageUrl.
+        protected void ChangeUserPassword_ChangedPassword(object sender, EventArgs e)
+        {
+            Response.Redirect(ChangeUserPassword.SuccessPageUrl);
+        }
     }
 
 }

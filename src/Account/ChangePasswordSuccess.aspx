@@ -1,0 +1,2 @@
+<%@ Page Language="C#" Inherits="ConnexionAPIWEB.Account.ChangePasswordSuccess" %>
+<p>Your password has been changed.</p>
