@@ -36,7 +36,7 @@ class PlcStandIn
                 S7Client.Fill(s, f, 4);
                 Array.Resize(ref f, Math.Max(f.Length, 31));
                 int size = f[23] * 256 + f[24], start = (f[28] << 16 | f[29] << 8 | f[30]) >> 3;
-                byte[] answer = Ack(f, 0x85, 0);
+                byte[] answer;
                 if (f[5] == 0xE0)
                 {
                     answer = f;
@@ -51,6 +51,8 @@ class PlcStandIn
                     Array.Copy(m, start, body, 6, size);
                     answer = Ack(f, 0, 2, body);
                 }
+                else
+                    answer = Ack(f, 0x85, 0);
                 s.Write(answer, 0, answer[2] * 256 + answer[3]);
             }
         }
