@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Data;
+using System.Runtime.CompilerServices;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -25,6 +26,7 @@ namespace ConnexionAPIWEB
         public static string erreur;
         public static byte[] monbuffer = new byte[2];
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void connect()
         {
 
@@ -36,10 +38,13 @@ namespace ConnexionAPIWEB
 
         }
         public static int data;
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static string readmemo()
         {
             // Reads two memory bytes starting at offset 0, but only the first is returned.
-            myclient.MBRead(0, 2, monbuffer);
+            int readError = myclient.MBRead(0, 2, monbuffer);
+            if (readError != 0)
+                return myclient.ErrorText(readError);
             data = variable.GetByte(monbuffer, 0);
             string resultatlu = data.ToString();
             return resultatlu;
@@ -58,6 +63,7 @@ namespace ConnexionAPIWEB
         /// Static WebMethod so browser scripts can call it as a page method.
         /// </summary>
         [WebMethod]
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void connect()
         {
 
@@ -70,9 +76,12 @@ namespace ConnexionAPIWEB
         public static int data;
 
         [WebMethod]
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static string readmemo()
         {
-            myclient.MBRead(0, 2, monbuffer);
+            int readError = myclient.MBRead(0, 2, monbuffer);
+            if (readError != 0)
+                return myclient.ErrorText(readError);
             data = variable.GetByte(monbuffer, 0);
             string resultatlu = data.ToString();
             return resultatlu;

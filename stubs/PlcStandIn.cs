@@ -1,5 +1,4 @@
-// Stand-in for a Siemens S7 PLC on 127.0.0.1:102: answers the ISO connection, setup communication and reads of
-// area M, whose first bytes are the arguments (the rest 0).
+// Stand-in for a Siemens S7 PLC on 127.0.0.1:102, whose area M begins with the arguments.
 using System;
 using System.IO;
 using System.Net;

@@ -1,4 +1,4 @@
-// Stand-in for Snap7's S7Client: ISO-on-TCP (RFC 1006) and S7 jobs on port 102, only the members the site calls.
+// Stand-in for Snap7's S7Client, only the members the site calls: S7 jobs over ISO-on-TCP, port 102.
 using System;
 using System.IO;
 using System.Net.Sockets;

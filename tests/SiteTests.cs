@@ -20,7 +20,6 @@ public class SiteTests
             BaseAddress = new Uri("http://127.0.0.1:8080");
         }
 
-        // Only an auth cookie opens the change password page.
         public bool SignedIn => GetAsync("/Account/ChangePassword.aspx").Result.StatusCode == HttpStatusCode.OK;
 
         // Posts the form back as a browser does: its fields kept, the named ones set, one button pressed.
@@ -45,15 +44,16 @@ public class SiteTests
     [Fact]
     public void PlcPageShowsMb0AndReadmemoAnswersIt()
     {
-        var browser = new Browser();
-        Assert.Contains("<span id=\"mb0\">42</span>", browser.GetStringAsync("/").Result);
-        var answer = browser.PostAsync("/Default.aspx/readmemo", new StringContent("{}", Encoding.UTF8, "application/json")).Result;
+        var pages = Enumerable.Range(0, 20).Select(i => new Browser().GetStringAsync("/")).ToArray();
+        Assert.All(pages, page => Assert.Contains("<span id=\"mb0\">42</span>", page.Result));
+        var answer = new Browser().PostAsync("/Default.aspx/readmemo", new StringContent("{}", Encoding.UTF8, "application/json")).Result;
         Assert.Equal("{\"d\":\"42\"}", answer.Content.ReadAsStringAsync().Result);
     }
 
     [Fact]
     public void ConnexionApiConnectsThenReadsMb0()
     {
+        Assert.Equal("Not connected", ConnexionApi.readmemo());
         ConnexionApi.connect();
         Assert.Equal("OK", ConnexionApi.erreur);
         Assert.Equal("42", ConnexionApi.readmemo());
