@@ -46,8 +46,7 @@ namespace ConnexionAPIWEB
             if (readError != 0)
                 return myclient.ErrorText(readError);
             data = variable.GetByte(monbuffer, 0);
-            string resultatlu = data.ToString();
-            return resultatlu;
+            return data.ToString();
 
         }
     }
@@ -83,8 +82,7 @@ namespace ConnexionAPIWEB
             if (readError != 0)
                 return myclient.ErrorText(readError);
             data = variable.GetByte(monbuffer, 0);
-            string resultatlu = data.ToString();
-            return resultatlu;
+            return data.ToString();
 
         }
         public void Page_Load(object sender, EventArgs e)

@@ -9,9 +9,7 @@ namespace ConnexionAPIWEB
         {
 
             // nbitPos should be 0 to 7; e.g. 0x05 gives true for bits 0 and 2.
-            bool result = ((tabbuffer[nBytePos] & (1 << nbitPos)) != 0);
-
-            return result;
+            return (tabbuffer[nBytePos] & (1 << nbitPos)) != 0;
 
 
         }
@@ -54,9 +52,7 @@ namespace ConnexionAPIWEB
 
         public static byte GetByte(byte[] buffer, int pos)
         {
-            byte b = buffer[pos];
-
-            return b;
+            return buffer[pos];
         }
 
     }
